@@ -119,7 +119,7 @@ namespace DICOMSource {
                                             isRGB = true;
                                         }
                                         else {
-                                            value = getColor(0, 127, 255, val, false);
+                                            value = ProcessingImageSource.getColor(0, 127, 255, val, false);
                                             isRGB = true;
                                         }
                                         break;
@@ -132,7 +132,7 @@ namespace DICOMSource {
                                 }
                             }
                             else { 
-                                value = getColor(0, 127, 255, pixele[k][imageI] + (pixele[k][imageI + 1] << 8) + (pixele[k][imageI + 2] << 16), true); 
+                                value = ProcessingImageSource.getColor(0, 127, 255, (pixele[k][imageI] << 16) + (pixele[k][imageI + 1] << 8) + pixele[k][imageI + 2], true); 
                                 isRGB = true;
                                 imageI += 3;
                             }
