@@ -1,5 +1,6 @@
 // Replacement of the DockDotNET library (written for aidScans from its callers, not the original code):
 // windows docked into a main form, one tab a window, in a document area and in side areas beside splitters.
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -143,6 +144,8 @@ namespace DockDotNET
 			window.HostContainer = this;
 			window.IsVisible = true;
 			window.Show();
+			// a window whose tab was never shown has no handle yet, and Close would dispose it
+			IntPtr handle = window.Handle;
 			tabs.SelectedTab = page;
 			tabs.Visible = true;
 			Visible = true;

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Helpers;
 using EltaTix;
 
 namespace scans

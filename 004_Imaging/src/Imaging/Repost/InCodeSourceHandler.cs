@@ -3,11 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows;
 using SharpGL;
-using SharpGL.SceneGraph;
-using SharpGL.SceneGraph.Primitives;
-using SharpGL.CoreGraphics;
 using System.Windows.Forms;
-using Helpers;
 using System.Drawing.Drawing2D;
 using EltaTix;
 

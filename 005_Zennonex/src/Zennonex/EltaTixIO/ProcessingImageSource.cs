@@ -8,8 +8,11 @@ using System.IO;
 namespace EltaTix
 {
 	[Serializable]
-	public abstract class ProcessingImageSource : ImageSource
+	public class ProcessingImageSource : ImageSource
 	{
+		public static int mode;
+		public int funcId, left_reserve, up, down;
+		public ArrayList closeCollection=null;
 		public ArrayList points=null;
 		public ArrayList border=null;
 		/// <summary>
@@ -32,11 +35,35 @@ namespace EltaTix
 		public int Height{get{return h;}}
 		public int Width{get{return w;}}
 
+		public ProcessingImageSource()
+		{
+		}
+
+		public ProcessingImageSource(int funcId, int left_reserve, int center, int right, int up, int down)
+		{
+			this.funcId=funcId;
+			this.left_reserve=left_reserve;
+			this.center=center;
+			this.right=right;
+			this.up=up;
+			this.down=down;
+		}
+
+		public void SetWindowCentering(int left, int right, int center)
+		{
+			this.left=left;
+			this.right=right;
+			this.center=center;
+		}
+
 		/// <summary>
-		/// specifies alghorithm to compute result image color. Derived classes must define algorithm 
-		/// to compute resultant color form a single point of the image
+		/// specifies alghorithm to compute result image color. Derived classes may define algorithm 
+		/// to compute resultant color form a single point of the image; by default an RGB value through the window
 		/// </summary>
-		protected abstract int getColor(int value);
+		protected virtual int getColor(int value)
+		{
+			return getColor(left, center, right, value, true);
+		}
 
 		static private byte getColor(int left, int center, int right, int v)
 		{
@@ -138,6 +165,52 @@ namespace EltaTix
 			return bmp;
 		}
 
+
+		/// <summary>
+		/// the picture at path becomes the source's pixels; a path that holds no picture leaves them
+		/// </summary>
+		public unsafe void LoadImage(string path)
+		{
+			Bitmap bmp;
+			try
+			{
+				bmp=new Bitmap(Image.FromStream(new MemoryStream(getData(path))));
+			}
+			catch
+			{
+				return;
+			}
+			w=bmp.Width;
+			h=bmp.Height;
+			data=new int[w,h];
+			BitmapData bd=bmp.LockBits(new Rectangle(0,0,w,h),ImageLockMode.ReadOnly,PixelFormat.Format24bppRgb);
+			for(int i=0;i<h;i++)
+			{
+				byte* p=(byte*)bd.Scan0+i*bd.Stride;
+				for(int j=0;j<w;j++,p+=3)
+				{
+					data[j,i]=(p[2]<<16)+(p[1]<<8)+p[0];
+				}
+			}
+			bmp.UnlockBits(bd);
+		}
+
+		/// <summary>
+		/// reads the slice's pixels as a model file keeps them: width, height, then each pixel row by row
+		/// </summary>
+		public void LoadFromFile(BinaryReader reader)
+		{
+			w=reader.ReadInt32();
+			h=reader.ReadInt32();
+			data=new int[w,h];
+			for(int i=0;i<h;i++)
+			{
+				for(int j=0;j<w;j++)
+				{
+					data[j,i]=reader.ReadInt32();
+				}
+			}
+		}
 
 		#region helpers
 		protected byte[] getData(string filePath)
