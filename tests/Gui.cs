@@ -133,7 +133,12 @@ static class Gui
 
 	public static T Field<T>(object owner, string name)
 	{
-		return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(owner);
+		for (Type type = owner.GetType(); ; type = type.BaseType)
+		{
+			FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+			if (field != null)
+				return (T)field.GetValue(owner);
+		}
 	}
 
 	/// <summary>
@@ -141,16 +146,7 @@ static class Gui
 	/// </summary>
 	public static void Click(string item, params Action<Form>[] answers)
 	{
-		IAsyncResult click = Form.BeginInvoke((Action)(() => ((ToolStripItem)typeof(Form1).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form)).PerformClick()));
-		foreach (Action<Form> answer in answers)
-		{
-			Form dialog = WaitForDialog();
-			Run(() => answer(dialog));
-			while (Run(() => dialog.Visible))
-				Thread.Sleep(20);
-			Thread.Sleep(200);
-		}
-		Form.EndInvoke(click);
+		Answered(() => ((ToolStripItem)typeof(Form1).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form)).PerformClick(), answers);
 	}
 
 	/// <summary>
@@ -175,16 +171,56 @@ static class Gui
 	}
 
 	/// <summary>
+	/// Picks the files in the open or save dialog of the main form's field, under its filter of the given description.
+	/// </summary>
+	public static Action<Form> Files(string dialogField, string filter, params string[] paths)
+	{
+		return dialog =>
+		{
+			FileDialog files = (FileDialog)Field(dialogField);
+			string[] parts = files.Filter.Split('|');
+			ComboBox types = Field<ComboBox>(files, "fileTypeComboBox");
+			types.SelectedIndex = Array.FindIndex(parts, p => p.Trim() == filter) / 2;
+			Field<ComboBox>(files, "fileNameComboBox").Text = paths.Length == 1 ? paths[0] : "\"" + string.Join("\" \"", paths) + "\"";
+			Field<Button>(files, "openSaveButton").PerformClick();
+		};
+	}
+
+	/// <summary>
+	/// Calls a handler of the main form's current tool, as a press or a move on slice index does.
+	/// </summary>
+	public static void Tool(bool press, int index, int x, int y, params Action<Form>[] answers)
+	{
+		ToolHandler tool = (ToolHandler)Field("CurrentToolHandler");
+		MousePosition handler = press ? tool.OnMouseDown : tool.OnMouseMove;
+		Answered(() => handler(index, x, y), answers);
+	}
+
+	/// <summary>
+	/// Runs the action on the form's thread; each answer handles, in turn, a dialog that it opens.
+	/// </summary>
+	public static void Answered(Action action, params Action<Form>[] answers)
+	{
+		IAsyncResult call = Form.BeginInvoke(action);
+		foreach (Action<Form> answer in answers)
+		{
+			Form dialog = WaitForDialog();
+			Run(() => answer(dialog));
+			while (Run(() => dialog.Visible))
+				Thread.Sleep(20);
+			Thread.Sleep(200);
+		}
+		Form.EndInvoke(call);
+	}
+
+	/// <summary>
 	/// The text of a message box, which is then closed with the given answer.
 	/// </summary>
 	public static Action<Form> Message(Action<string> check, DialogResult result = DialogResult.OK)
 	{
 		return box =>
 		{
-			string text = "";
-			foreach (Control c in AllControls(box))
-				text += c.Text + "\n";
-			check(text + box.Text);
+			check(Field<string>(box, "msgbox_text"));
 			box.DialogResult = result;
 		};
 	}

@@ -1512,6 +1512,11 @@ namespace scans
 				if (loaderIndex >= 0)
 				{
 					ILoader loader = (ILoader)loaders[loaderIndex];
+					foreach (string imagePath in picOpen.FileNames)
+					{
+						loader.loadImages(imagePath, ref ImageSourcesCollection, ref Headers);
+					}
+					headersForm.SerieHeader = Headers;
 				}
 				else
 				{
@@ -1704,6 +1709,10 @@ namespace scans
                     }
 				}
 				
+				for (int i = 0; i < ImageSourcesCollection.Count; i++)
+				{
+					addSlice(i, ((ProcessingImageSource)ImageSourcesCollection[i]).points);
+				}
 				TimeSpan passed = (DateTime.Now - then);
 				traceDisplay.Text =  "Loaded in " + ((int)passed.TotalMilliseconds).ToString() + " ms";
 				X = Y = -1;
@@ -3510,6 +3519,7 @@ namespace scans
 
         private void toolStripButton1_Click(object sender, EventArgs e)
         {
+            ColumnsTextBox_Leave(sender, e);
 
         }
 
@@ -3761,6 +3771,7 @@ namespace scans
 
         private void showHeadersToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            dockManager.DockWindow(headersForm, DockStyle.Fill);
         }
 
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
