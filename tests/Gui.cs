@@ -29,6 +29,8 @@ static class Gui
 		ProcessStartInfo start = new ProcessStartInfo(Type.GetType("Mono.Runtime") != null ? "mono" : self);
 		start.Arguments = (Type.GetType("Mono.Runtime") != null ? "--debug \"" + self + "\" " : "") + new StackFrame(1).GetMethod().DeclaringType.FullName;
 		start.EnvironmentVariables["AIDSCANS_TEST"] = method;
+		// a home of its own: Mono's file dialogs keep their settings there
+		start.EnvironmentVariables["HOME"] = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
 		start.UseShellExecute = false;
 		start.RedirectStandardOutput = start.RedirectStandardError = true;
 		System.Text.StringBuilder output = new System.Text.StringBuilder();
