@@ -33,6 +33,20 @@ static class Gui
 		start.EnvironmentVariables["HOME"] = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
 		start.UseShellExecute = false;
 		start.RedirectStandardOutput = start.RedirectStandardError = true;
+		// Mono's Windows Forms now and then dies under Xvfb before it prints anything: such a run is tried again
+		for (int attempt = 0; ; attempt++)
+		{
+			string output = RunChild(start);
+			if (output.Trim().Length > 0 || attempt == 1)
+			{
+				Assert.True(output.Contains(Passed), output);
+				return;
+			}
+		}
+	}
+
+	static string RunChild(ProcessStartInfo start)
+	{
 		System.Text.StringBuilder output = new System.Text.StringBuilder();
 		using (Process child = new Process())
 		{
@@ -47,7 +61,8 @@ static class Gui
 				Thread.Sleep(50);
 			if (!child.HasExited)
 				child.Kill();
-			Assert.True(Text(output).Contains(Passed), Text(output));
+			child.WaitForExit();
+			return Text(output);
 		}
 	}
 
