@@ -12,6 +12,7 @@ public class Form1Tests
 		Gui.InProgram(() =>
 		{
 			Assert.Equal("About", Gui.StartDialog);
+			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.StartupPath, "firstTime.done")));
 			string filter = Gui.Run(() => ((OpenFileDialog)Gui.Field("picOpen")).Filter);
 			Assert.Contains("|DICOM files|*.dcm", filter);
 			Assert.Contains("|Pictures|*.*", filter);
