@@ -59,8 +59,14 @@ static class Gui
 			Stopwatch time = Stopwatch.StartNew();
 			while (!child.HasExited && time.Elapsed.TotalSeconds < 120 && !Text(output).Contains(Passed))
 				Thread.Sleep(50);
-			if (!child.HasExited)
+			try
+			{
 				child.Kill();
+			}
+			catch (InvalidOperationException)
+			{
+				// it has exited
+			}
 			child.WaitForExit();
 			return Text(output);
 		}
