@@ -1657,33 +1657,13 @@ namespace scans
 
                                 try
                                 {
-                                    ProcessingImageSource pmis = new ProcessingImageSource();
-                                    uint Count = reader.ReadUInt32();
-                                    if (Count > 0)
-                                    {
-                                        _pointsCollection.Clear();
-                                        for (uint ii = 0; ii < Count; ++ii)
-                                        {
-                                            float x = reader.ReadInt32();
-                                            float y = reader.ReadInt32();
-                                            _pointsCollection.Add(new System.Drawing.Point((int)x, (int)y));
-                                        }
-                                        pmis.points = _pointsCollection;
-                                    }
-                                    pmis.funcId = 2;
-                                    pmis.left_reserve = (int)reader.ReadUInt32();
-                                    pmis.center = (int)reader.ReadUInt32();
-                                    pmis.right = (int)reader.ReadUInt32();
-                                    pmis.left = img.Width / 2 - pmis.center + pmis.left_reserve;
-                                    pmis.SetWindowCentering(pmis.left, pmis.right, pmis.center);
-                                    pmis.up = (int)reader.ReadUInt32();
-                                    pmis.down = (int)reader.ReadUInt32();
+                                    IFormatter formatter = new BinaryFormatter();
+                                    ImageSourcesCollection = (ArrayList)formatter.Deserialize(stream);
+                                    Headers = (ArrayList)formatter.Deserialize(stream);
+                                    headersForm.SerieHeader = Headers;
 
                                     reader.Close();
                                     stream.Close();
-
-                                    pmis.LoadImage(imagePath);
-                                    ImageSourcesCollection.Add(pmis);
                                 }
                                 catch (IOException e2)
                                 {

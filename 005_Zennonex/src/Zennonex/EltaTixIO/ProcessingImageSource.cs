@@ -49,13 +49,6 @@ namespace EltaTix
 			this.down=down;
 		}
 
-		public void SetWindowCentering(int left, int right, int center)
-		{
-			this.left=left;
-			this.right=right;
-			this.center=center;
-		}
-
 		/// <summary>
 		/// specifies alghorithm to compute result image color. Derived classes may define algorithm 
 		/// to compute resultant color form a single point of the image; by default an RGB value through the window
