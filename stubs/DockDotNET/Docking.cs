@@ -94,6 +94,26 @@ namespace DockDotNET
 				}
 			};
 			Controls.Add(tabs);
+			tabs.HandleCreated += delegate
+			{
+				foreach (TabPage page in tabs.TabPages)
+				{
+					CreateHandles(page);
+				}
+			};
+		}
+
+		/// <summary>
+		/// A window whose tab was never shown has no handle yet, and Close would dispose it; made before
+		/// the tabs have a handle, it would show as a window of its own, so that waits for theirs.
+		/// </summary>
+		private void CreateHandles(TabPage page)
+		{
+			if (tabs.IsHandleCreated)
+			{
+				IntPtr handle = page.Handle;
+				handle = ((Control)page.Tag).Handle;
+			}
 		}
 
 		private void CloseSelected()
@@ -144,8 +164,7 @@ namespace DockDotNET
 			window.HostContainer = this;
 			window.IsVisible = true;
 			window.Show();
-			// a window whose tab was never shown has no handle yet, and Close would dispose it
-			IntPtr handle = window.Handle;
+			CreateHandles(page);
 			tabs.SelectedTab = page;
 			tabs.Visible = true;
 			Visible = true;
