@@ -76,13 +76,20 @@ public class SliceTests
 	{
 		Gui.InProgram(() =>
 		{
-			string path = new DicomWriter(DicomWriter.Explicit).Text(0x0010, 0x0010, "PN", "Doe^Jane").Image(2, 2, 8, 1)
+			Gui.Click("showHeadersToolStripMenuItem");
+			DicomWriter file = new DicomWriter(DicomWriter.Explicit);
+			// more headers than a sort that is not stable keeps in their order
+			for (int element = 0x0020; element < 0x0040; element++)
+				file.Text(0x0008, element, "LO", "x");
+			string path = file.Text(0x0010, 0x0010, "PN", "Doe^Jane").Image(2, 2, 8, 1)
 				.Element(0x7FE0, 0x0010, "OB", new byte[] { 1, 2, 3, 4 }).Save();
 			Gui.Click("loadToolStripMenuItem", Gui.Files("picOpen", "DICOM files", path));
 
 			Assert.Equal(1, Gui.Run(() => Grid.Count));
 			ArrayList headers = Gui.Run(() => ((HeadersForm)Gui.Field("headersForm")).SerieHeader);
 			Assert.Contains(new HeaderElement("(0010,0010)", "Patient's Name", "Doe^Jane"), headers.ToArray());
+			string[] tags = headers.Cast<HeaderElement>().Select(h => h.tag).ToArray();
+			Assert.Equal(tags.OrderBy(tag => tag, StringComparer.Ordinal), tags);
 		});
 	}
 

@@ -18,7 +18,15 @@ namespace scans
 		public HeadersForm()
 		{
 			InitializeComponent();
-			HeadersList.ListViewItemSorter = sorter;
+			// Mono's ListView loses its column titles when items are added while it is not shown
+			HeadersList.VisibleChanged += delegate
+			{
+				if (HeadersList.Visible)
+				{
+					HeadersList.HeaderStyle = ColumnHeaderStyle.None;
+					HeadersList.HeaderStyle = ColumnHeaderStyle.Clickable;
+				}
+			};
 		}
 
 		#region Windows Form Designer generated code
@@ -109,6 +117,8 @@ namespace scans
 				sorter.SortColumn = e.Column;
 				sorter.Order = SortOrder.Ascending;
 			}
+			// sorted from the first click on: until then the headers keep the file's order
+			HeadersList.ListViewItemSorter = sorter;
 			HeadersList.Sort();
 		}
 	}
