@@ -67,6 +67,10 @@ static class Gui
 			{
 				// it has exited
 			}
+			catch (System.ComponentModel.Win32Exception)
+			{
+				// it exited as it was killed: Mono finds no such process
+			}
 			child.WaitForExit();
 			return Text(output);
 		}
