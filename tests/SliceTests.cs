@@ -94,6 +94,18 @@ public class SliceTests
 	}
 
 	[Fact]
+	public void APictureOpenedUnderTheModelTypeKeepsItsColours()
+	{
+		Gui.InProgram(() =>
+		{
+			Gui.Click("loadToolStripMenuItem", Gui.Files("picOpen", "aidScans Model 3.0", Disc(10)));
+
+			Assert.Equal(Color.FromArgb(200, 200, 200), Gui.Run(() => Source(0).RenderImage().GetPixel(Center, Center)));
+			Assert.Equal(Color.FromArgb(40, 40, 40), Gui.Run(() => Source(0).RenderImage().GetPixel(0, 0)));
+		});
+	}
+
+	[Fact]
 	public void AutoselectOutlinesTheRegionOnEverySelectedSlice()
 	{
 		Gui.InProgram(() =>

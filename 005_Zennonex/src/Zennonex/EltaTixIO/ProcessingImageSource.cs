@@ -43,8 +43,6 @@ namespace EltaTix
 		{
 			this.funcId=funcId;
 			this.left_reserve=left_reserve;
-			this.center=center;
-			this.right=right;
 			this.up=up;
 			this.down=down;
 		}
