@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using EltaTix;
@@ -33,15 +34,15 @@ public class ModelTests
 		return Gui.Run(() => Gui.AllControls(Gui.Form).OfType<T>().Single());
 	}
 
-	static string Estimate(string pixelArea, string step)
+	static string Estimate(string pixelArea, string step, params Action<Form>[] answers)
 	{
 		VolumeSettings volume = (VolumeSettings)Gui.Field("volumeSettings");
 		Gui.Run(() =>
 		{
 			Gui.Field<TextBox>(volume, "PixelArea").Text = pixelArea;
 			Gui.Field<TextBox>(volume, "SlicesStep").Text = step;
-			Gui.Field<Button>(volume, "FormAcceptButton").PerformClick();
 		});
+		Gui.Answered(() => Gui.Field<Button>(volume, "FormAcceptButton").PerformClick(), answers);
 		return Gui.Run(() => Gui.Field<TextBox>(volume, "VolumeValue").Text + " " + Gui.Field<TextBox>(volume, "PixelArea").Text + " " + Gui.Field<TextBox>(volume, "SlicesStep").Text);
 	}
 
@@ -57,7 +58,9 @@ public class ModelTests
 
 			string[] shown = Estimate("0.5", "2").Split(' ');
 			Assert.Equal((areas[0] / 2 + areas[1] + areas[2] / 2) * 2 * 0.5, double.Parse(shown[0]), 6);
-			Assert.Equal(new[] { "1", "1" }, Estimate("abc", "x").Split(' ').Skip(1).ToArray());
+			string message = null;
+			Assert.Equal(new[] { "1", "1" }, Estimate("abc", "x", Gui.Message(text => message = text)).Split(' ').Skip(1).ToArray());
+			Assert.Contains("must be a number", message);
 		});
 	}
 
@@ -146,6 +149,16 @@ public class ModelTests
 			Assert.Equal(Color.FromArgb(24, 24, 24), Gui.Run(() => SliceTests.Source(0).RenderImage().GetPixel(3, 0)));
 			ArrayList headers = Gui.Run(() => ((HeadersForm)Gui.Field("headersForm")).SerieHeader);
 			Assert.Contains(new HeaderElement("(0010,0010)", "Patient's Name", "Doe^Jane"), headers.ToArray());
+
+			// a file of other objects than a model's is refused before they are made
+			string other = ModelFile(writer =>
+			{
+				new BinaryFormatter().Serialize(writer.BaseStream, new ArrayList { new Version(1, 2) });
+				new BinaryFormatter().Serialize(writer.BaseStream, new ArrayList());
+			});
+			string message = null;
+			Gui.Click("loadToolStripMenuItem", Gui.Files("picOpen", "aidScans Model 3.0", other), Gui.Message(text => message = text));
+			Assert.Contains("System.Version", message);
 		});
 	}
 

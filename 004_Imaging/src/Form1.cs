@@ -1585,7 +1585,7 @@ namespace scans
                                         ImageSourcesCollection.Add(pmis);
                                     }
                                 }
-                                catch (IOException e3)
+                                catch (Exception e3)
                                 {
                                     // Failed to read from the file.
                                     MessageBox.Show(e3.Message);
@@ -1633,7 +1633,7 @@ namespace scans
                                         ImageSourcesCollection.Add(pmis);
                                     }
                                 }
-                                catch (IOException e4)
+                                catch (Exception e4)
                                 {
                                     // Failed to read from the file.
                                     MessageBox.Show(e4.Message);
@@ -1658,6 +1658,7 @@ namespace scans
                                 try
                                 {
                                     IFormatter formatter = new BinaryFormatter();
+                                    formatter.Binder = new ModelBinder();
                                     ImageSourcesCollection = (ArrayList)formatter.Deserialize(stream);
                                     Headers = (ArrayList)formatter.Deserialize(stream);
                                     headersForm.SerieHeader = Headers;
@@ -1665,7 +1666,7 @@ namespace scans
                                     reader.Close();
                                     stream.Close();
                                 }
-                                catch (IOException e2)
+                                catch (Exception e2)
                                 {
                                     // Failed to read from the file.
                                     MessageBox.Show(e2.Message);
@@ -2610,6 +2611,8 @@ namespace scans
 			Brush brush = new SolidBrush(clr);
 			
 			g.FillPolygon(brush, pts);
+			brush.Dispose();
+			g.Dispose();
 			
 			Invalidate();
 		}
@@ -3297,7 +3300,7 @@ namespace scans
             }
 
             pmis.points.Add(new Point(x, y));
-            if ((DateTime.Now - prevTime).Milliseconds > 50)
+            if ((DateTime.Now - prevTime).TotalMilliseconds > 50)
             {
                 prevTime = DateTime.Now;
                 doc.imageCheckCollection.RefreshImageSource(index);
@@ -3310,7 +3313,7 @@ namespace scans
 		{
 			TimeSpan ts = DateTime.Now - prevTime;
 			bool upd = false;
-			if (ts.Milliseconds > 50)
+			if (ts.TotalMilliseconds > 50)
 			{
 				prevTime = DateTime.Now;
 				upd = true;
@@ -3630,6 +3633,7 @@ namespace scans
                 {
                     sb.Append(Encoding.ASCII.GetString(strBytes, 0, bytesLength));
                 }
+                res.Close();
 
                 int webVersion = int.Parse(sb.ToString());
 
@@ -3667,16 +3671,21 @@ namespace scans
             {
                 if (picSave.FilterIndex == 1)
                 {
+                    Stream strm = null;
                     try
                     {
                         IFormatter formatter = new BinaryFormatter() ;
-                        Stream strm = new FileStream(picSave.FileName, FileMode.Create, FileAccess.Write, FileShare.None);
+                        strm = new FileStream(picSave.FileName, FileMode.Create, FileAccess.Write, FileShare.None);
                         formatter.Serialize(strm, ImageSourcesCollection);
                         formatter.Serialize(strm, Headers);
                         strm.Close();
                     }
                     catch (System.Exception ee)
                     {
+                        if (strm != null)
+                        {
+                            strm.Close();
+                        }
                         MessageBox.Show("Error occured: " + ee.Message);
                     }
                 }
@@ -3697,30 +3706,35 @@ namespace scans
 			int j = 0;
 			CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
 			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-			dxf.initialize(fileName);
-            for (int i = 0; i < points.Length - 1; ++i)
-            {
-                int k = i + 1;
-                if (null == points[k])
+			try
+			{
+				dxf.initialize(fileName);
+                for (int i = 0; i < points.Length - 1; ++i)
                 {
-                    break;
-                }
-                ++j;
-                int countP1 = points[i].Count;
-                int countP2 = 0;
+                    int k = i + 1;
+                    if (null == points[k])
+                    {
+                        break;
+                    }
+                    ++j;
+                    int countP1 = points[i].Count;
+                    int countP2 = 0;
 
-                for (int l = 0; l < countP1; ++l)
-                {
-                    int l1 = (l + 1) % countP1;
-                    int l2 = (countP2 + 1) % countP1;
-                    dxf.save3DFace((P3)points[i][l], (P3)points[k][l2], (P3)points[k][countP2]);
-                    dxf.save3DFace((P3)points[i][l1], (P3)points[k][l2], (P3)points[i][l]);
-                    countP2 = l2;
+                    for (int l = 0; l < countP1; ++l)
+                    {
+                        int l1 = (l + 1) % countP1;
+                        int l2 = (countP2 + 1) % countP1;
+                        dxf.save3DFace((P3)points[i][l], (P3)points[k][l2], (P3)points[k][countP2]);
+                        dxf.save3DFace((P3)points[i][l1], (P3)points[k][l2], (P3)points[i][l]);
+                        countP2 = l2;
+                    }
                 }
-            }
-			dxf.finalize();
-
-			Thread.CurrentThread.CurrentCulture = currentCulture;
+				dxf.finalize();
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = currentCulture;
+			}
 		}
 		
 		private void showTaoToolStripMenuItem_Click(object sender, EventArgs e)
@@ -3855,6 +3869,23 @@ namespace scans
             PointerTool_Click(null, null);
             ToolSelectStatusChange(PointerTool, null);
         }
+
+		/// <summary>
+		/// lets a model file bring back only what Save writes in it: lists, slices, their points and rulers, headers
+		/// </summary>
+		private class ModelBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				if (type != typeof(ArrayList) && type != typeof(Point) && type != typeof(HeaderElement) && type != typeof(LineSegment)
+					&& !typeof(ProcessingImageSource).IsAssignableFrom(type))
+				{
+					throw new SerializationException(typeName + " is not a part of a model.");
+				}
+				return type;
+			}
+		}
 		
 		private class DXFFile
 		{

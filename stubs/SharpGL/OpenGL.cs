@@ -20,6 +20,7 @@ namespace SharpGL
 		public const uint GL_NORMALIZE = 0x0BA1;
 		public const uint GL_AUTO_NORMAL = 0x0D80;
 		public const uint GL_AMBIENT = 0x1200;
+		public const uint GL_DIFFUSE = 0x1201;
 		public const uint GL_SPECULAR = 0x1202;
 		public const uint GL_POSITION = 0x1203;
 		public const uint GL_COMPILE = 0x1300;

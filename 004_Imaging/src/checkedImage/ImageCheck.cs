@@ -79,6 +79,7 @@ namespace CheckedImage
 			foreach (Control line in lines)
 			{
 				Controls.Remove(line);
+				line.Dispose();
 			}
 			lines.Clear();
 			if (source != null && source.Controls != null)

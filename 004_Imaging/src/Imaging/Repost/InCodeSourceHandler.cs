@@ -16,12 +16,14 @@ namespace scans
 		{
 			Bitmap bmp = new Bitmap (width, height);
 			Graphics grfx = Graphics.FromImage (bmp);
-			grfx.FillRectangle (new SolidBrush(Color.White), 0, 0, width, height);
+			grfx.FillRectangle (Brushes.White, 0, 0, width, height);
 
 			Font f = new Font ("Arial", 10);
 			string msg = "The image is not available";
 			SizeF size = grfx.MeasureString (msg, f, new SizeF ((float)(width / 2), (float)(height / 2)));
-			grfx.DrawString (msg, f, new SolidBrush(Color.Black), new RectangleF ((float)(width - size.Width) / 2, (float)(height - size.Height) / 2, (float)(width / 2), (float)(height / 2)));
+			grfx.DrawString (msg, f, Brushes.Black, new RectangleF ((float)(width - size.Width) / 2, (float)(height - size.Height) / 2, (float)(width / 2), (float)(height / 2)));
+			f.Dispose ();
+			grfx.Dispose ();
 
 
 			this.w = bmp.Width;
@@ -35,6 +37,7 @@ namespace scans
 					data [x, y] = bmp.GetPixel (x, y).ToArgb ();
 				}
 			}
+			bmp.Dispose ();
 		}
 
 		protected override int getColor (int value)

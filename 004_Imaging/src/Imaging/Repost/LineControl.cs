@@ -98,6 +98,15 @@ namespace scans
 			updateLine (line.start.X, line.start.Y, line.end.X, line.end.Y);
 		}
 
+		protected override void Dispose (bool disposing)
+		{
+			if (disposing)
+			{
+				tt.Dispose ();
+			}
+			base.Dispose (disposing);
+		}
+
 		protected override CreateParams CreateParams		
 		{
 			get 

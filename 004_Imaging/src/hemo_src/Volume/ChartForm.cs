@@ -67,11 +67,15 @@ namespace scans
 				}
 				else if (points.Length == 1)
 				{
-					g.FillEllipse(pen.Brush, points[0].X - 2, points[0].Y - 2, 4, 4);
+					using (Brush brush = pen.Brush)
+					{
+						g.FillEllipse(brush, points[0].X - 2, points[0].Y - 2, 4, 4);
+					}
 				}
 				int legendY = plot.Bottom + 18 + 16 * s;
 				g.DrawLine(pen, plot.Left, legendY + 7, plot.Left + 20, legendY + 7);
 				g.DrawString((string)names[s], Font, Brushes.Black, plot.Left + 25, legendY);
+				pen.Dispose();
 			}
 		}
 	}

@@ -90,11 +90,6 @@ namespace scans
 			openGLControl1.FrameRate = 0.1f;
 		}
 
-		~ShowModel()
-		{
-			DisposeContext();
-		}
-
 		private P3 getNormal(P3 v1, P3 v2, P3 v3)
 		{
 			P3 tmp = new P3(), tmp2 = new P3(), normal = new P3();
@@ -208,7 +203,7 @@ namespace scans
 			float[] LightPosition = {1f, 1f, 1f, 0.15f};
 
 			GL.Light(OpenGL.GL_LIGHT0, OpenGL.GL_AMBIENT, LightAmbient);
-			GL.Light(OpenGL.GL_LIGHT0, OpenGL.GL_SPECULAR, LightDiffuse);
+			GL.Light(OpenGL.GL_LIGHT0, OpenGL.GL_DIFFUSE, LightDiffuse);
 			GL.Light(OpenGL.GL_LIGHT0, OpenGL.GL_POSITION, LightPosition);
 
 			center = GL.GenLists(1);
@@ -489,6 +484,7 @@ namespace scans
 		{
 			if( disposing )
 			{
+				DisposeContext();
 				if (components != null)
 				{
 					components.Dispose();

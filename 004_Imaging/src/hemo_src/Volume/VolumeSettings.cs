@@ -370,6 +370,7 @@ namespace scans
 				h = 1.0d;
 				w = 1.0d;
 				l = 1.0d;
+				System.Windows.Forms.MessageBox.Show("Each size must be a number: all sizes are set to 1.");
 			}
 
 
