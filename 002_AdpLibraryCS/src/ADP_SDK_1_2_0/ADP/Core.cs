@@ -157,11 +157,16 @@ namespace com.intel.adp
             string strSessionID = ProxySendServiceStatusReq();
             if (strSessionID == null)
             {
+                ADP_Close();
                 return ADP_RET_CODE.ADP_FAILURE;
             }
 
             //waiting for reply.
             retCode = getSessionResponse(strSessionID);
+            if (retCode != ADP_RET_CODE.ADP_SUCCESS)
+            {
+                ADP_Close();
+            }
 
             return retCode;
 
@@ -483,7 +488,7 @@ namespace com.intel.adp
                 using (XmlWriter writer = XmlWriter.Create(_crash_report_dir))
                 {
                     writer.WriteStartElement("CrashReport");
-                    writer.WriteStartElement(crashProcessName); //This element is expected, but ADP doesn't use this information, so let's just set it to the process name
+                    writer.WriteStartElement(XmlConvert.EncodeLocalName(crashProcessName)); //This element is expected, but ADP doesn't use this information, so let's just set it to the process name
 
                     writer.WriteElementString("ApplicationID", m_currentAppID);
                     writer.WriteElementString("ModuleName", Module == null ? "Not provided" : Module);
