@@ -114,6 +114,9 @@ namespace EltaTix
 			Brush fill=new SolidBrush(colF);
 			g.DrawPolygon(sp, pts);
 			g.FillPolygon(fill,pts);
+			fill.Dispose();
+			sp.Dispose();
+			g.Dispose();
 
 		}
 		private void drawBorder(Bitmap bmp)
@@ -128,6 +131,8 @@ namespace EltaTix
 			{
 				g.DrawLine(p,(Point)border[i],(Point)border[i+1]);
 			}
+			p.Dispose();
+			g.Dispose();
 		}
 
 		public unsafe Bitmap RenderImage()
@@ -165,7 +170,7 @@ namespace EltaTix
 			Bitmap bmp;
 			try
 			{
-				bmp=new Bitmap(Image.FromStream(new MemoryStream(getData(path))));
+				using(Image image=Image.FromStream(new MemoryStream(getData(path))))bmp=new Bitmap(image);
 			}
 			catch
 			{
@@ -184,6 +189,7 @@ namespace EltaTix
 				}
 			}
 			bmp.UnlockBits(bd);
+			bmp.Dispose();
 		}
 
 		/// <summary>
