@@ -36,14 +36,21 @@ public class DicomLoaderTests
 		Assert.Equal(Color.FromArgb(255, 255, 255), Pixel(source, 2));
 		Assert.Contains(new HeaderElement("(0010,0010)", "Patient's Name", "Doe^John"), headers.ToArray());
 		Assert.Contains(new HeaderElement("(0028,0010)", "Rows", "1"), headers.ToArray());
+
+		// pixel representation 0: unsigned
+		string unsigned = new DicomWriter(DicomWriter.Implicit).Image(1, 2, 16, 1).Words(0x0028, 0x0103, "US", 0)
+			.Words(0x7FE0, 0x0010, "OW", 20000, 40000).Save();
+		source = (ProcessingImageSource)Assert.Single(Load(unsigned, out headers));
+		source.left = 0; source.center = 20000; source.right = 40000;
+		Assert.Equal(Color.FromArgb(255, 255, 255), Pixel(source, 1));
 	}
 
 	[Fact]
 	public void An8BitFileShowsItsPaletteOrElseGrey()
 	{
 		string palette = new DicomWriter(DicomWriter.Explicit).Image(1, 2, 8, 1)
-			.Words(0x0028, 0x1201, "OW", 0xFF00, 0x0000).Words(0x0028, 0x1202, "OW", 0x0000, 0x8000)
-			.Words(0x0028, 0x1203, "OW", 0x0000, 0xFF00).Element(0x7FE0, 0x0010, "OB", new byte[] { 0, 1 }).Save();
+			.Words(0x0028, 0x1201, "OW", 0xFFFF, 0x0000).Words(0x0028, 0x1202, "OW", 0x0000, 0x8080)
+			.Words(0x0028, 0x1203, "OW", 0x0000, 0xFFFF).Element(0x7FE0, 0x0010, "OB", new byte[] { 0, 1 }).Save();
 		string grey = new DicomWriter(DicomWriter.Explicit).Image(1, 2, 8, 1)
 			.Element(0x7FE0, 0x0010, "OB", new byte[] { 0, 200 }).Save();
 		ArrayList headers;
@@ -80,6 +87,11 @@ public class DicomLoaderTests
 		ArrayList headers;
 
 		Assert.Equal(2, Load(path, out headers).Count);
+
+		// a frame of odd length, its pixel data padded to an even length
+		string padded = new DicomWriter(DicomWriter.Explicit).Image(1, 3, 8, 1)
+			.Element(0x7FE0, 0x0010, "OB", new byte[] { 10, 20, 30, 0 }).Save();
+		Assert.Single(Load(padded, out headers));
 	}
 
 	[Fact]

@@ -48,6 +48,7 @@ namespace DICOMSource {
         static Uri path = new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
         static string baseP = System.IO.Path.GetDirectoryName(path.LocalPath);
         private ushort[] reds, greens, blues;
+        private int pixelRepresentation = 1;
         private Boolean flag = false;
 
         private int[,] getPicture(Bitmap bmp) {
@@ -101,6 +102,9 @@ namespace DICOMSource {
                     / imageHeight / file.PixelData.BitsAllocated;
                 for (int imageI = 0, k = 0; imageI < pixele[0].Length; ) {
                     if ((long)imageWidth * imageHeight * bytesPerPixel > pixele[k].Length - imageI) {
+                        if (imageI > 0 && pixele[k].Length - imageI == 1) {
+                            break; //the byte that pads pixel data of odd length to an even one
+                        }
                         throw new InvalidDataException("Pixel data is shorter than the image dimensions.");
                     }
                     int[,] img = new int[imageWidth, imageHeight];
@@ -115,7 +119,7 @@ namespace DICOMSource {
                                         int val = pixele[k][imageI];
                                         imageI++;
                                         if ((reds != null) && (greens != null) && (blues != null)) {
-                                            value = (reds[val] << 8) + greens[val] + (blues[val] >> 8);
+                                            value = ((reds[val] >> 8) << 16) + ((greens[val] >> 8) << 8) + (blues[val] >> 8);
                                             isRGB = true;
                                         }
                                         else {
@@ -124,7 +128,7 @@ namespace DICOMSource {
                                         }
                                         break;
                                     case 16:
-                                        int val2 = BitConverter.ToInt16(pixele[k], imageI);
+                                        int val2 = pixelRepresentation == 0 ? (int)BitConverter.ToUInt16(pixele[k], imageI) : BitConverter.ToInt16(pixele[k], imageI);
                                         isRGB = false;
                                         value = val2;
                                         imageI += 2;
@@ -150,8 +154,10 @@ namespace DICOMSource {
                 Boolean isRGB = true;
                 for (int i = 0; i < len; i++) {
                     try {
-                        MemoryStream stream = new MemoryStream(pixele[i + 1]);
-                        img = getPicture2(Image.FromStream(stream) as Bitmap);
+                        using (MemoryStream stream = new MemoryStream(pixele[i + 1]))
+                        using (Image frame = Image.FromStream(stream)) {
+                            img = getPicture2(frame as Bitmap);
+                        }
                         images.Add(new DICOMSource(ref img, isRGB));
                     }
                     catch { }
@@ -222,6 +228,7 @@ namespace DICOMSource {
             string outputString = "", id = "", description = "", name = "", vm = "", vr = ""
                 ,length = "", images_position = "";
             reds = greens = blues = null;
+            pixelRepresentation = 1; //signed, unless the file says otherwise
 
             foreach (DataElement element in mainSequence) {
                 images_position = element.StreamPosition.ToString();
@@ -244,6 +251,9 @@ namespace DICOMSource {
                 }
                 HeaderElement he = new HeaderElement(id, description, outputString);
                 headers.Add(he);
+                if (id == "(0028,0103)") {
+                    pixelRepresentation = (ushort)element.Value[0];
+                }
                 if (id == "(0028,1201)") {
                     reds = (ushort[])element.Value[0];
                 }
