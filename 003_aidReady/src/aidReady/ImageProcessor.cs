@@ -167,6 +167,10 @@ namespace aidReady
                     iPoints[i].used = true;
                 }
             }
+            if (!iPoints[length - 1].used)
+            {
+                ret.Insert(edgeCounter, new Point(iPoints[length - 1].x, iPoints[length - 1].y));
+            }
             for (int i = 0; i < ret.Count - 1; i++)
             {
                 ArrayList segment = new ArrayList();
