@@ -21,9 +21,12 @@ namespace stdimage
 			byte[]	rawData = getData(fileName);
 
 			Image		img = Image.FromStream(new MemoryStream(rawData));
+			Bitmap	copy = new Bitmap(img);
 
 			// Converte nel formato a 24bit
-			Bitmap	bmp = new Bitmap(new Bitmap(img));
+			Bitmap	bmp = new Bitmap(copy);
+			copy.Dispose();
+			img.Dispose();
 
 			w = bmp.Width;
 			h = bmp.Height;
@@ -51,6 +54,7 @@ namespace stdimage
 			}
 
 			bmp.UnlockBits(bitmapData);
+			bmp.Dispose();
 		}
 
 		/// <summary>
